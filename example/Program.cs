@@ -8,7 +8,6 @@ ControlPoint point = new GameObject("ControlPoint").AddComponent<ControlPoint>()
 point.SetField("m_AnimationTransform", point.transform);
 point.SetField("candyExplosionEffect", point.gameObject.AddComponent<ParticleSystem>());
 TextMeshProUGUI text = new GameObject("CountdownText").AddComponent<TextMeshProUGUI>();
-text.text = "3";
 text.gameObject.SetActive(false);
 new GameObject("Canvas").AddComponent<CountdownTimerUI>().countdownText = text;
 GameStatusSound music = new GameObject("Music").AddComponent<GameStatusSound>();

@@ -53,11 +53,10 @@ public class ControlPoint : MonoBehaviour
 
         if (player == null) return;
 
-        // Guards against a second collider on the same player adding a duplicate entry.
-        if (!playersInZone.Contains(player))
-        {
-            playersInZone.Add(player);
-        }
+        // A second collider on the same player adds no duplicate entry and no second capture.
+        if (playersInZone.Contains(player)) return;
+
+        playersInZone.Add(player);
 
         // When the zone is shared, nobody captures; the exit handler restarts capture for whoever
         // is left alone.

@@ -24,6 +24,7 @@ public class CountdownTimerUI : MonoBehaviour
         if (status == GameManager.GameStatus.Countdown)
         {
             int countdownSeconds = 3;
+            countdownText.text = countdownSeconds.ToString();
             countdownText.gameObject.SetActive(true);
 
             Sequence countdownSequence = DOTween.Sequence();
@@ -33,7 +34,7 @@ public class CountdownTimerUI : MonoBehaviour
 .Append(countdownText.transform.DOScale(0f, 0.5f).SetEase(Ease.InBack))
 .OnStepComplete(() =>
 {
-    // The text changes after each loop, so the starting text shows during the first loop; later
+    // The text changes after each loop, so 3 shows during the first loop; later
     // loops show 2, 1, then "Go!" during the last, since countdownSeconds is 3 before
     // decrementing.
     countdownText.text = (--countdownSeconds > 0) ? countdownSeconds.ToString() : "Go!";

@@ -1,5 +1,5 @@
-// Stand-in for DOTween, not the tween library: a sequence plays its tweens one after another on
-// the engine's frames, and a tween sets its end value when its time is up.
+// Stand-in for DOTween: a sequence plays its tweens in turn on the engine's frames, and a tween
+// sets its end value when its time is up.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +20,7 @@ public static class DOTween
 {
     static MonoBehaviour s_Runner;
 
-    /// <summary>Plays the sequence from the next frame, once it is built.</summary>
+    /// <summary>Plays the sequence from the next frame, once built.</summary>
     public static Sequence Sequence()
     {
         Sequence sequence = new Sequence();

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine, not the engine: the members the scripts call, Engine.Step, which
-// plays a frame, and SendMessage and SetField (private members too), for what physics and the
-// Inspector do.
+// Stand-in for the Unity engine: the members the scripts call, Engine.Step, which plays a frame,
+// and SendMessage and SetField, which do what physics and the Inspector do.
 using System;
 using System.Collections;
 using System.Collections.Generic;

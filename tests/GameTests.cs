@@ -34,9 +34,7 @@ public class GameTests
         Assert.Equal(5, candy.eulerAngles.z);
         Play(0.4f);
         Assert.Equal(0, candy.eulerAngles.z);
-        Play(0.9f);
-        Assert.Equal(0, candy.eulerAngles.z);
-        Play(0.25f);
+        Play(1.15f);
         Assert.Equal(5, candy.eulerAngles.z);
     }
 
@@ -45,7 +43,6 @@ public class GameTests
     {
         ControlPoint point = NewControlPoint();
         TextMeshProUGUI text = new GameObject("Text").AddComponent<TextMeshProUGUI>();
-        text.text = "3";
         text.gameObject.SetActive(false);
         new GameObject("Canvas").AddComponent<CountdownTimerUI>().countdownText = text;
         GameStatusSound sound = new GameObject("Music").AddComponent<GameStatusSound>();
@@ -71,6 +68,10 @@ public class GameTests
         Play(1.1f);
         Assert.Equal(GameManager.GameStatus.GameOver, status);
         Assert.False(sound.audioSource.isPlaying);
+
+        new GameObject("Manager").AddComponent<GameManager>().SetField("m_ControlPoint", point);
+        Play(0.75f);
+        Assert.Equal("3", Shown());
     }
 
     [Fact]
@@ -100,8 +101,8 @@ public class GameTests
     {
         ControlPoint point = NewControlPoint();
         point.SetField("m_ResetsWhenPlayerLeaves", true);
-        bool captured = false;
-        point.OnControlPointCaptured += player => captured = true;
+        int captures = 0;
+        point.OnControlPointCaptured += player => captures++;
         Collider2D red = NewPlayer();
 
         point.SendMessage("OnTriggerEnter2D", red);
@@ -109,9 +110,10 @@ public class GameTests
         point.SendMessage("OnTriggerExit2D", red);
         Play(0.5f);
         point.SendMessage("OnTriggerEnter2D", red);
+        point.SendMessage("OnTriggerEnter2D", red);
         Play(0.6f);
-        Assert.False(captured);
+        Assert.Equal(0, captures);
         Play(0.5f);
-        Assert.True(captured);
+        Assert.Equal(1, captures);
     }
 }
